@@ -20,7 +20,7 @@ namespace BKCollection{
   
   /************************************过滤字符串(多个))******************/
   public string BKFilter(string sString,string tFilter) {
-    string[] filter=tFilter.Split('\n');
+    string[] filter=tFilter.Split('\r','\n');
     foreach (String s in filter)
     sString=Regex.Replace(sString,s,"");
     return sString;

@@ -133,6 +133,9 @@ namespace BKCollection{
 		InitializeComponent();
 		base.OnInit(e);
 	}
+	private void InitializeComponent() {
+    this.Load += new System.EventHandler(this.Page_Load);
+  }
 	    private void Page_Load(object sender, System.EventArgs e) {
 		if(!IsPostBack){
       
@@ -169,7 +172,7 @@ namespace BKCollection{
             th.IsBackground=true;
             th.Name="BK01";
             th.Start();
-            if(!th.IsAlive) Thread.Sleep(1); //同步下载，单线程无效
+            while(th.IsAlive) Thread.Sleep(1);
             
             
             string nextListPage;

@@ -1,0 +1,6 @@
+CREATE TABLE Admin(Name TEXT, Pwd TEXT);
+INSERT INTO Admin VALUES('admin','admin');
+CREATE TABLE Item(Id INTEGER PRIMARY KEY, Name TEXT, StartUrl TEXT, ListArea TEXT, NextListUrl TEXT, PageUrl TEXT,
+ STitle TEXT, SContent TEXT, NextPageUrl TEXT, SFrom TEXT, SAuthor TEXT, SDateAndTime TEXT, Filter TEXT,
+ GatherNum INT, DownImg BIT, DownFlash BIT, Type INT DEFAULT 1, DateAndTime DATETIME DEFAULT CURRENT_TIMESTAMP, IsOK BIT DEFAULT 0);
+CREATE TABLE Soft(Id INTEGER PRIMARY KEY, STitle TEXT, SContent TEXT, SFrom TEXT, SAuthor TEXT, SDateAndTime TEXT, GatherId INT);
