@@ -101,9 +101,9 @@ public sealed class Browser(App app)
         return Load(http.PostAsync(new Uri(new Uri(Url), action), new FormUrlEncodedContent(fields)).Result);
     }
 
-    public string SignIn(string password = "admin", string page = "login211.aspx")
+    public string SignIn(string password = "admin")
     {
-        Get(page);
+        Get("login211.aspx");
         return Post(("Username", "admin"), ("Password", password), ("Submit", "登录"));
     }
 

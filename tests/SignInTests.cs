@@ -18,7 +18,9 @@ public class SignInTests(App app)
     public void PageAskedBeforeSignInRedirectsToLoginThenIsShown()
     {
         var b = new Browser(app);
-        b.SignIn(page: "mainn.aspx");
+        b.Get("mainn.aspx");
+        Assert.EndsWith("/login211.aspx?ReturnUrl=%2fmainn.aspx", b.Url);
+        b.Post(("Username", "admin"), ("Password", "admin"), ("Submit", "登录"));
         Assert.EndsWith("/mainn.aspx", b.Url);
         Assert.Contains("DGGatherList", b.Html);
     }
@@ -37,7 +39,7 @@ public class SignInTests(App app)
     public void TopFrameShowsThanksWhenNoticeCannotBeFetched()
     {
         var b = new Browser(app);
-        b.SignIn(page: "topp.aspx");
-        Assert.Contains("<span id=\"LbNote\">感谢你使用", b.Html);
+        b.SignIn();
+        Assert.Contains("<span id=\"LbNote\">感谢你使用", b.Get("topp.aspx"));
     }
 }
