@@ -1,7 +1,6 @@
 // Stand-in for System.Data.OleDb: the Jet (Access) provider has no build here, so these classes,
 // with only the members BK.cs calls, hand the pages' SQL on to SQLite through Mono.Data.Sqlite.
 namespace System.Data.OleDb{
- using System.Data;
  using Mono.Data.Sqlite;
 
  public class OleDbConnection {
