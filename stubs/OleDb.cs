@@ -33,7 +33,7 @@ namespace System.Data.OleDb{
   }
   public SqliteParameterCollection Parameters { get { return cmd.Parameters; } }
   public int ExecuteNonQuery() { return cmd.ExecuteNonQuery(); }
-  public OleDbDataReader ExecuteReader() { return new OleDbDataReader(cmd.ExecuteReader()); }
+  public OleDbDataReader ExecuteReader(CommandBehavior behavior) { return new OleDbDataReader(cmd.ExecuteReader(behavior)); }
   public void Dispose() { cmd.Dispose(); }
  }
 

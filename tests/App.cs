@@ -24,9 +24,10 @@ public sealed class App : IDisposable
         Url = $"http://127.0.0.1:{port}/";
         var start = new ProcessStartInfo("bash", Path.Combine(Root, "start.sh"));
         start.Environment["PORT"] = port.ToString();
-        server = Process.Start(start)!;
         SiteUrl = $"http://127.0.0.1:{FreePort()}/";
-        site.Prefixes.Add(SiteUrl);
+        start.Environment["http_proxy"] = SiteUrl; // the site also answers for the host of topp.aspx's notice
+        server = Process.Start(start)!;
+        site.Prefixes.Add(SiteUrl.Replace("127.0.0.1", "*"));
         site.Start();
         Task.Run(Serve);
         using var http = new HttpClient();

@@ -13,8 +13,8 @@ public class GatherTests(App app)
     string Publish()
     {
         string list = $"/{dir}/list.html";
-        app.Pages[list] = $"<ul class=\"l\"><a href=\"a1.html\">1</a><a href=\"/{dir}/a2.html\">2</a><a href=\"./a3.html\">3</a></ul><a class=\"next\" href=\"list2.html\">";
-        app.Pages[$"/{dir}/list2.html"] = "<ul class=\"l\"><a href=\"a4.html\">4</a></ul>";
+        app.Pages[list] = $"<ul class=\"l\"><a href=\"a1.html\">1</a><a href=\"/{dir}/a2.html\">2</a><a href=\"./a3.html\">3</a></ul><a class=\"next\" href=\"List2.html\">";
+        app.Pages[$"/{dir}/List2.html"] = "<ul class=\"l\"><a href=\"a4.html\">4</a></ul>";
         for (int i = 1; i <= 4; i++)
             app.Pages[$"/{dir}/a{i}.html"] = $"<h1>{dir} {i}</h1><div id=\"c\">Text{i} AD-JUNK<img src=\"img/p{i}.png\">SPAM</div>"
                 + $"<i>From{i}</i><b>Author{i}</b><u>2026-01-0{i}</u>" + (i == 3 ? "<a class=\"np\" href=\"a3_2.html\">" : "");

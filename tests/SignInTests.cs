@@ -36,10 +36,12 @@ public class SignInTests(App app)
     }
 
     [Fact]
-    public void TopFrameShowsThanksWhenNoticeCannotBeFetched()
+    public void TopFrameShowsThanksWhenNoticeCannotBeFetchedElseTheNoticeAsText()
     {
         var b = new Browser(app);
         b.SignIn();
         Assert.Contains("<span id=\"LbNote\">感谢你使用", b.Get("topp.aspx"));
+        app.Pages["/"] = "<marquee a>\n<b>Hi</b>\n</marquee>";
+        Assert.Contains("&lt;b&gt;Hi", b.Get("topp.aspx"));
     }
 }

@@ -58,7 +58,6 @@ namespace BKCollection{
   //FormatUrl
   public string FormatUrl(string BaseUrl,string theUrl) {
     int PathParts=0;
-    theUrl=theUrl.ToLower();
     String SiteUrl=BaseUrl.Substring(0,BaseUrl.IndexOf("/",8));
     BaseUrl=BaseUrl.Substring(0,BaseUrl.LastIndexOf("/"));
     if (theUrl.StartsWith("./")){
@@ -80,19 +79,19 @@ namespace BKCollection{
         theUrl=BaseUrl+"/"+theUrl;
       }
     }
-    if (!theUrl.StartsWith("http://") && !theUrl.StartsWith("https://")) theUrl=BaseUrl+"/"+theUrl;
+    if (!theUrl.ToLower().StartsWith("http://") && !theUrl.ToLower().StartsWith("https://")) theUrl=BaseUrl+"/"+theUrl;
     return theUrl;
   }
   
   //GetHttp
   public string GetHttp(string sUrl) {
-    WebClient wc=new WebClient();
+    using(WebClient wc=new WebClient()){
     wc.Credentials=System.Net.CredentialCache.DefaultCredentials;
     byte[] getByte=wc.DownloadData(sUrl);
     string gbkString=System.Text.Encoding.Default.GetString(getByte);
-    wc.Dispose();
     this.Session.Abandon();
     return gbkString;
+    }
   }
   
   /******************************格式化Url地址**************************/
@@ -161,7 +160,7 @@ namespace BKCollection{
   public OleDbDataReader MakeReader(string sqltxt) {
     OleDbConnection conn=MakeConn();
     OleDbCommand comm   = new OleDbCommand(sqltxt,conn);
-    OleDbDataReader dr  = comm.ExecuteReader() ;
+    OleDbDataReader dr  = comm.ExecuteReader(CommandBehavior.CloseConnection) ;
     return dr;
   }
   
@@ -170,7 +169,7 @@ namespace BKCollection{
     OleDbConnection conn=MakeConn();
     OleDbCommand comm   = new OleDbCommand(sqltxt,conn);
     foreach (OleDbParameter p in parms) comm.Parameters.Add(p);
-    OleDbDataReader dr  = comm.ExecuteReader() ;
+    OleDbDataReader dr  = comm.ExecuteReader(CommandBehavior.CloseConnection) ;
     return dr;
   }
  }

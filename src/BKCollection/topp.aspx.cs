@@ -16,7 +16,7 @@ public class admin_topp : System.Web.UI.Page {
      BKCollection.BK tmpobj = new BK();
      string http = tmpobj.GetHttp("http://www.lanlevel.com/");
      string marquee = tmpobj.CutStr(http, @"(<marquee\s+([\S\s]*?)\s+</marquee>)")[0].Replace("bulletin.aspx","http://www.lanlevel.com/bulletin.aspx");
-     this.LbNote.Text = marquee;
+     this.LbNote.Text = Server.HtmlEncode(marquee);
 	}catch{
 	 this.LbNote.Text="感谢你使用BK(lanlevel.com)通用信息采集系统.Net版";
 	}
