@@ -51,8 +51,8 @@ namespace BKCollection{
       string SDateAndTime=TB_Date.Text;
       string Filter=TB_Filter.Text;
       int GatherNum=int.Parse(TB_Num.Text);
-      bool DownImg=this.DownImg.Items[0].Selected;;
-      bool DownFlash=this.DownFlash.Items[0].Selected;;
+      bool DownImg=this.DownImg.Items[0].Selected;
+      bool DownFlash=this.DownFlash.Items[0].Selected;
       string ResponseText="添加成功!";
       sqltxt="insert into Item(Name,StartUrl,ListArea,NextListUrl,PageUrl,STitle,SContent,NextPageUrl,SFrom,SAuthor,SDateAndTime,Filter,GatherNum,DownImg,DownFlash)values(?,?,?,?,?,?,?,?,?,?,?,?,?,?,?)";
       if(Request.QueryString["id"]!=null){

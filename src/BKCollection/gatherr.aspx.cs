@@ -53,7 +53,6 @@ namespace BKCollection{
       bool pi=true;
       while(this.PageListNum>=0){
        this.PageListNum=this.PageListNum - 1;
-       this.PageListNum=this.PageListNum;
        if(ConstNum==0){
         if(this.PageListNum<0){pi=false;}
        }else
@@ -67,7 +66,6 @@ namespace BKCollection{
        
        PageUrl=this.GetPageListRs[this.PageListNum];
        this.GatherNum=this.GatherNum+1;
-       this.GatherNum=this.GatherNum;
        PageUrl=this.tmpobj.FormatUrl(this.ListUrl,PageUrl);
        Item="<br>"+PageUrl;
        Response.Write(Item);
